@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace BralaNia.Scripts.FSUtils.FSGlobalVariables;
+
+public class FSGlobalFloatSO : ScriptableObject
+{
+    public float value;
+}
