@@ -217,7 +217,7 @@ public static class Physics
         foreach (var c in Engine.All<Collider>().Where(c => (layerMask >> c.gameObject.layer & 1) == 1))
         {
             Vector3 p = c.transform.position, top = new(origin.x, p.y + c.size.y / 2, origin.z);
-            if (Math.Abs(origin.x - p.x) * 2 <= c.size.x && Math.Abs(origin.z - p.z) * 2 <= c.size.z && top.y <= origin.y && top.y > hit.point.y)
+            if (Math.Abs(origin.x - p.x) * 2 <= c.size.x && Math.Abs(origin.z - p.z) * 2 <= c.size.z && top.y <= origin.y && origin.y - top.y <= maxDistance && top.y > hit.point.y)
                 hit.point = top;
         }
         return hit.point.y > float.NegativeInfinity;
