@@ -1,4 +1,4 @@
-// The start: lays out the scene as Unity would load it and plays typed frames.
+// The start: lays out the scene as Unity would and plays typed frames.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -91,11 +91,12 @@ public class Scene
         if (!int.TryParse(words.FirstOrDefault(), out var frames)) frames = 1;
         else words.RemoveAt(0);
         float x = 0, y = 0;
+        var keys = words.Where(w => Enum.IsDefined(typeof(KeyCode), w)).Select(Enum.Parse<KeyCode>).ToList();
         foreach (var w in words.Where(w => !Enum.IsDefined(typeof(KeyCode), w)))
             if (w == "Click") click.Invoke();
             else if (!(w.StartsWith("MouseX=") && float.TryParse(w[7..], out x) || w.StartsWith("MouseY=") && float.TryParse(w[7..], out y)))
                 Console.WriteLine($"unknown word: {w}");
-        for (int i = 0; i < frames; i++) Engine.Frame(0.02f, words.Where(w => Enum.IsDefined(typeof(KeyCode), w)).Select(Enum.Parse<KeyCode>), x, y);
+        for (int i = 0; i < frames; i++) Engine.Frame(0.02f, keys, x, y);
     }
 
     public string Status() => $"t={Time.time:F2} player={player.position} bear={bear.position} "

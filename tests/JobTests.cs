@@ -1,4 +1,4 @@
-// A test a job of shared/JOBS.md, playing the example's scene.
+// A test a job of shared/JOBS.md, on the example's scene.
 using System;
 using System.IO;
 using UnityEngine;
