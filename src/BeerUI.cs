@@ -26,7 +26,9 @@ public class BeerUI : MonoBehaviour
     {
         // Needs at least one entry in beersList.
         Vector3 target = beersList.OrderBy(item => Vector3.Distance(playerTransform.position, item.position)).ToList()[0].position;
-        target = (camera.WorldToScreenPoint(target) - arrow.position).normalized;
+        target = camera.WorldToScreenPoint(target) - arrow.position;
+        target.z = 0;
+        target = target.normalized;
 
         // 57.29578 converts radians to degrees. The cross product's z sign picks the rotation side
         // from screen-up.

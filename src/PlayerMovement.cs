@@ -95,7 +95,7 @@ public class PlayerMovement : MonoBehaviour
 
         cameraRotation -= mouseY;
         cameraRotation = Mathf.Clamp(cameraRotation, -90f, 90f);
-        playerCamera.transform.localRotation = Quaternion.Euler(cameraRotation, 0f, playerCamera.transform.localRotation.z);
+        playerCamera.transform.localRotation = Quaternion.Euler(cameraRotation, 0f, playerCamera.transform.localEulerAngles.z);
         myTransform.Rotate(0, mouseX, 0);
     }
 

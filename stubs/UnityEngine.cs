@@ -127,7 +127,6 @@ public struct Quaternion
     internal Vector3 e;
     internal N.Quaternion Q => N.Quaternion.CreateFromYawPitchRoll(e.y * Deg, e.x * Deg, e.z * Deg);
     const float Deg = MathF.PI / 180;
-    public float z => Q.Z;
     public static Quaternion identity => new();
     public static Quaternion Euler(float x, float y, float z) => new() { e = new(x, y, z) };
     public Vector3 eulerAngles => new((e.x % 360 + 360) % 360, (e.y % 360 + 360) % 360, (e.z % 360 + 360) % 360);

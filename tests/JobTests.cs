@@ -1,4 +1,4 @@
-// A test a job of shared/JOBS.md, on the example's scene.
+// A test a job, on the example's scene.
 using System;
 using System.IO;
 using UnityEngine;
@@ -108,7 +108,7 @@ public class JobTests
     public void BeerUI()
     {
         Play("Click");
-        Assert.InRange(s.arrow.localEulerAngles.z, 350, 360);
+        Assert.Equal(0, s.arrow.localEulerAngles.z);
         Place(s.player, 0, 7.2f);
         Play("1");
         Place(s.player, 0, 0);
