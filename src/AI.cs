@@ -15,7 +15,7 @@ public class AI : MonoBehaviour
     [SerializeField] private AudioSource step;
     [SerializeField] private AudioSource growl;
 
-    private Animator animation;
+    private Animator animator;
     private bool attacked = false;
 
     private bool randomStop;
@@ -38,8 +38,8 @@ public class AI : MonoBehaviour
         StartCoroutine(UpdateNavMeshDestination());
         StartCoroutine(RandomStop());
 
-        animation = GetComponent<Animator>();
-        animation.SetBool("Walking", true);
+        animator = GetComponent<Animator>();
+        animator.SetBool("Walking", true);
 
         Cursor.lockState = CursorLockMode.Locked;
         Cursor.visible = false;
@@ -64,14 +64,14 @@ public class AI : MonoBehaviour
         // Strikes within 2.5 units. The attacked flag stops a second strike until
         // AttackedCoroutine clears it.
         if ((Vector3.Distance(playerTransform.position, agent.transform.position) < 2.5f) && !attacked) {
-            animation.SetBool("Walking", false);
-            animation.SetTrigger("Attak 0");
+            animator.SetBool("Walking", false);
+            animator.SetTrigger("Attak 0");
             attacked = true;
             StartCoroutine(AttackedCoroutine());
         }
         else if (!randomStop)
         {
-            animation.SetBool("Walking", true);
+            animator.SetBool("Walking", true);
         }
     }
 
@@ -98,16 +98,16 @@ public class AI : MonoBehaviour
         // at speed 3.
         if (Random.Range(0, 5) == 0) {
             print("STOP");
-            animation.SetBool("Walking", false);
-            animation.SetBool("Smelling", true);
+            animator.SetBool("Walking", false);
+            animator.SetBool("Smelling", true);
 
             randomStop = true;
             agent.speed = 0;
         }
         else
         {
-            animation.SetBool("Walking", true);
-            animation.SetBool("Smelling", false);
+            animator.SetBool("Walking", true);
+            animator.SetBool("Smelling", false);
 
             randomStop = false;
             agent.speed = 3;
