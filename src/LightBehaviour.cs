@@ -14,7 +14,6 @@ public class LightBehaviour : MonoBehaviour
     public void OnPlayerHitByBear()
     {
         if (transform.parent != null) {
-            Transform transform = this.transform;
             transform.parent = null;
             Vector3 initPos = transform.position;
             Vector3 endPos = new Vector3(
@@ -39,10 +38,9 @@ public class LightBehaviour : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         // Picks the light up only when it is not already held and a layer-8 collider enters.
-        if (this.transform.parent != null || other.gameObject.layer != 8) {
+        if (transform.parent != null || other.gameObject.layer != 8) {
             return;
         }
-        Transform transform = this.transform;
         transform.parent = other.transform;
         transform.localPosition = Vector3.zero;
         transform.localRotation = Quaternion.identity;
