@@ -30,9 +30,8 @@ public class BeerUI : MonoBehaviour
         target.z = 0;
         target = target.normalized;
 
-        // 57.29578 converts radians to degrees. The cross product's z sign picks the rotation side
-        // from screen-up.
-        float angle = 57.29578f * Mathf.Acos(Vector3.Dot(target, Vector3.up));
+        // The cross product's z sign picks the rotation side from screen-up.
+        float angle = Mathf.Rad2Deg * Mathf.Acos(Vector3.Dot(target, Vector3.up));
         angle =  - Mathf.Sign(Vector3.Cross(target, Vector3.up).z) * angle;
 
         Vector3 temp = arrow.localEulerAngles;

@@ -134,7 +134,7 @@ public struct Quaternion
 
 public static class Mathf
 {
-    public const float Infinity = float.PositiveInfinity;
+    public const float Infinity = float.PositiveInfinity, Rad2Deg = 57.29578f;
     public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
     public static float Min(float a, float b) => Math.Min(a, b);
     public static float Max(float a, float b) => Math.Max(a, b);
