@@ -34,8 +34,8 @@ public class BeerUI : MonoBehaviour
         float angle = Mathf.Rad2Deg * Mathf.Acos(Vector3.Dot(target, Vector3.up));
         angle =  - Mathf.Sign(Vector3.Cross(target, Vector3.up).z) * angle;
 
-        Vector3 temp = arrow.localEulerAngles;
-        temp = new Vector3(temp.x, temp.y, angle);
-        arrow.localEulerAngles = temp;
+        Vector3 eulerAngles = arrow.localEulerAngles;
+        eulerAngles.z = angle;
+        arrow.localEulerAngles = eulerAngles;
     }
 }
