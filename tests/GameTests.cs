@@ -1,4 +1,4 @@
-// A test a job, on the example's scene.
+// The game's tests, on the example's scene.
 using System;
 using System.IO;
 using UnityEngine;
@@ -6,13 +6,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     Scene s = new();
     StringWriter output = new();
     int ticks, hits, wins;
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(output);
         s.tick.OnEventRaised += () => ticks++;
